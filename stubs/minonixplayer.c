@@ -51,7 +51,7 @@ static void *play(void *arg)
 	}
 	playing = 0;
 	pthread_mutex_unlock(&lock);
-	return arg;
+	return NULL;
 }
 
 static int stop(void)
@@ -133,16 +133,16 @@ static int stream(const char *command, char *a)
 
 static int query(const char *command, char *a)
 {
-	if (!strcmp(command, "pause") || !strcmp(command, "resume"))
-		paused = command[0] == 'p';
-	else if (!strcmp(command, "intreturn"))
+	if (!strcmp(command, "intreturn"))
 		return result;
-	else if (!strcmp(command, "flagdewave"))
+	if (!strcmp(command, "flagdewave"))
 		return playing;
-	else
-		return stream(command, a);
-	pthread_cond_signal(&wake);
-	return 0;
+	if (!strcmp(command, "pause") || !strcmp(command, "resume")) {
+		paused = command[0] == 'p';
+		pthread_cond_signal(&wake);
+		return 0;
+	}
+	return stream(command, a);
 }
 
 int interface1(char *command, char *a, char *b, char *c)
