@@ -7,6 +7,11 @@ namespace MinoNix
 	{
 		static int Main(string[] args)
 		{
+			if(args.Length==0)
+			{
+				Console.WriteLine("usage: Example FILE.ogg");
+				return 1;
+			}
 			OGGPlayer.open(args[0]);
 			if(OGGPlayer.intreturn()!=0)
 			{
